@@ -52,8 +52,8 @@ namespace DiagnosticoFramework
                 {
                     PdfPage pg = document.AddPage();
                     XGraphics gfx = XGraphics.FromPdfPage(pg);
-                    XImage image = XImage.FromGdiPlusImage(header);
-                    gfx.DrawImage(image, new Point(5, 5));
+                    XImage image = ToXImage(header);
+                    gfx.DrawImage(image, new XPoint(5, 5));
 
 
                     // Page height in points times 1.09 gives the source pixel rows per page, e.g.
@@ -73,10 +73,10 @@ namespace DiagnosticoFramework
                     }
 
                     Bitmap bmOnePage = CropImage(new Rectangle(0, hPos, bm.Width, pixelsEnPagePDF), bm);
-                    image = XImage.FromGdiPlusImage(bmOnePage);
+                    image = ToXImage(bmOnePage);
                     
                     // The content is drawn at y=95 in points, below the header.
-                    gfx.DrawImage(image, new Point(5, 95));
+                    gfx.DrawImage(image, new XPoint(5, 95));
 
 
                     hPos += pixelsEnPagePDF;
@@ -145,6 +145,15 @@ namespace DiagnosticoFramework
             _cargaCompletada = true;
         }
 
+
+        // The served PDFsharp takes images as streams, so the bitmap goes to it as a PNG.
+        private static XImage ToXImage(Bitmap bitmap)
+        {
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            stream.Position = 0;
+            return XImage.FromStream(stream);
+        }
 
         private static Bitmap CropImage(Rectangle cropRect, Bitmap src)
         {
