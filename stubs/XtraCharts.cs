@@ -48,7 +48,7 @@ namespace DevExpress.XtraCharts
             {
                 g.Clear(Color.White);
                 g.DrawRectangle(Pens.Gray, 0, 0, Size.Width - 1, Size.Height - 1);
-                float cx = Size.Width / 2f, cy = Size.Height / 2f, radius = Math.Min(cx, cy) - 30;
+                float cx = Size.Width / 2f, cy = Size.Height / 2f, radius = Math.Min(cx, cy) - 50;
                 StringFormat centred = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
                 foreach (Series s in Series)
                 {
@@ -63,7 +63,7 @@ namespace DevExpress.XtraCharts
                         float r = max > 0 ? (float)(Convert.ToDouble(rows[i][s.ValueDataMembers[0]]) / max) * radius : 0;
                         g.DrawLine(Pens.LightGray, cx, cy, cx + dx * radius, cy + dy * radius);
                         g.FillEllipse(Brushes.RoyalBlue, cx + dx * r - 3, cy + dy * r - 3, 6, 6);
-                        g.DrawString(Convert.ToString(rows[i][s.ArgumentDataMember]), font, Brushes.Black, cx + dx * (radius + 15), cy + dy * (radius + 15), centred);
+                        g.DrawString(Convert.ToString(rows[i][s.ArgumentDataMember]), font, Brushes.Black, cx + dx * (radius + 12), cy + dy * (radius + 12), centred);
                     }
                 }
                 bmp.Save(fileName, format);
