@@ -45,11 +45,11 @@ namespace DevExpress.XtraCharts
             using (Bitmap bmp = new Bitmap(Size.Width, Size.Height))
             using (Graphics g = Graphics.FromImage(bmp))
             using (Font font = new Font(FontFamily.GenericSansSerif, 8))
+            using (StringFormat centred = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {
                 g.Clear(Color.White);
                 g.DrawRectangle(Pens.Gray, 0, 0, Size.Width - 1, Size.Height - 1);
                 float cx = Size.Width / 2f, cy = Size.Height / 2f, radius = Math.Min(cx, cy) - 50;
-                StringFormat centred = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
                 foreach (Series s in Series)
                 {
                     DataRowCollection rows = ((DataTable)s.DataSource).Rows;
