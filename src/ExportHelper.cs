@@ -67,9 +67,9 @@ namespace DiagnosticoFramework
                     } 
                     else 
                     {
-                        // Moves the break up to the nearest fully white row so no text line is
-                        // split across pages.
-                        pixelsEnPagePDF = (CheckForWhiteLine(bm, hPos + pixelsEnPagePDF) - hPos);
+                        // Moves the break up to the nearest fully white row below hPos so no text
+                        // line is split across pages.
+                        pixelsEnPagePDF = (CheckForWhiteLine(bm, hPos, hPos + pixelsEnPagePDF) - hPos);
                     }
 
                     Bitmap bmOnePage = CropImage(new Rectangle(0, hPos, bm.Width, pixelsEnPagePDF), bm);
@@ -167,15 +167,15 @@ namespace DiagnosticoFramework
             return target;
         }
         /// <summary>
-        /// Walks upward from line until a row is found where every pixel is opaque pure white, and
-        /// returns that row.
+        /// Walks upward from line until a row below top is found where every pixel is opaque pure
+        /// white, and returns that row; with no such row it returns line.
         /// </summary>
-        private static int CheckForWhiteLine(Bitmap img, int line)
+        private static int CheckForWhiteLine(Bitmap img, int top, int line)
         {
             bool found = false;
             int noCropLine = line;
             Color white = Color.FromArgb(255, 255, 255, 255);
-            while (!found)
+            while (!found && noCropLine > top)
             {
                 found = true;
                 for (int i = 0; i < img.Width; i++)
@@ -189,7 +189,7 @@ namespace DiagnosticoFramework
                 }
             }
 
-            return noCropLine;
+            return found ? noCropLine : line;
         }
 
 

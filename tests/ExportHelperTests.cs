@@ -41,5 +41,21 @@ namespace DiagnosticoFramework.Tests
             Assert.Equal("Diagnóstico", PdfReader.Open(path, PdfDocumentOpenMode.Import).Info.Title);
             File.Delete(path);
         }
+
+        [Fact]
+        public void ExportCurrentPageToPdfCutsAtThePageHeightWhenNoRowIsWhite()
+        {
+            // A column of block characters leaves no fully white row to break on.
+            string html = "<HTML><BODY>" + string.Concat(Enumerable.Repeat("\u2588<br>", 100)) + "</BODY></HTML>";
+            WebBrowser browser = new WebBrowser();
+            browser.DocumentText = html;
+            PdfDocument document = new PdfDocument();
+
+            ExportHelper.ExportCurrentPageToPDF(browser, null, "Diagnóstico", document, false, false, "", "", "", "");
+            using (Bitmap bm = ExportHelper.GenerateImageFromHTML(html, 800, -1))
+            {
+                Assert.Equal((bm.Height + 917) / 918, document.PageCount);
+            }
+        }
     }
 }
