@@ -37,6 +37,7 @@ namespace DiagnosticoFramework
             // The chart goes to a temporary file first, because the crop needs a bitmap loaded
             // back from disk.
             c.ExportToImage(fileName + ".tmp", format);
+            c.Dispose();
 
             Image img = new Bitmap(fileName + ".tmp");
             // Trims one pixel from every edge, e.g. 256x256 becomes a 254x254 area starting at
@@ -57,6 +58,7 @@ namespace DiagnosticoFramework
             Bitmap bmpImage = new Bitmap(img);
             // The crop area must lie inside the source image, or Clone throws.
             Bitmap bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
+            bmpImage.Dispose();
             return (Image)(bmpCrop);
         }
 

@@ -23,11 +23,14 @@ namespace DiagnosticoFramework
             { 
        
                 //Cabecera
-                Bitmap header = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("DiagnosticoFramework.EmbeddedResourcesDSoftware.cabecera_pdf.png"));
-
-                // The header is scaled to a fixed 740x122 before it is drawn at the top of each
-                // page.
-                header = new Bitmap(header, new Size(740, 122));
+                Bitmap header;
+                using (System.IO.Stream headerStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("DiagnosticoFramework.EmbeddedResourcesDSoftware.cabecera_pdf.png"))
+                using (Bitmap original = new Bitmap(headerStream))
+                {
+                    // The header is scaled to a fixed 740x122 before it is drawn at the top of each
+                    // page.
+                    header = new Bitmap(original, new Size(740, 122));
+                }
             
                 Bitmap bm;
 
@@ -77,10 +80,13 @@ namespace DiagnosticoFramework
                     
                     // The content is drawn at y=95 in points, below the header.
                     gfx.DrawImage(image, new XPoint(5, 95));
-
+                    bmOnePage.Dispose();
+                    gfx.Dispose();
 
                     hPos += pixelsEnPagePDF;
                 }
+                bm.Dispose();
+                header.Dispose();
 
             }
             else

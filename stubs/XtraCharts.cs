@@ -30,7 +30,7 @@ namespace DevExpress.XtraCharts
         }
     }
 
-    public class ChartControl
+    public class ChartControl : System.ComponentModel.Component
     {
         public List<Series> Series = new List<Series>();
         public Legend Legend = new Legend();
