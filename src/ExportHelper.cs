@@ -19,7 +19,7 @@ namespace DiagnosticoFramework
         public static bool ExportCurrentPageToPDF(WebBrowser browser, string path, string title, PdfDocument document, bool lGuardar, bool lBotonGenerarPdfPulsado, string valorDevengo, string valorCriterioCaja, string devengoEstado, string criterioCajaEstado)
         {
             int hPos = 0;
-            if(lGuardar.Equals(false)) 
+            if(!lGuardar) 
             { 
        
                 //Cabecera
@@ -35,13 +35,13 @@ namespace DiagnosticoFramework
                 Bitmap bm;
 
                 // generate bitmap from HTML
-                if (lBotonGenerarPdfPulsado.Equals(true))
+                if (lBotonGenerarPdfPulsado)
                 {
-                    string yearBrowserParentOuterHTML = browser.Document.Body.Parent.OuterHtml;
+                    string browserParentOuterHTML = browser.Document.Body.Parent.OuterHtml;
                 
                     // Injects an onload call into the body tag so the chart script runs with these
                     // four values; the match is case-sensitive and needs an upper-case BODY tag.
-                    bm = GenerateImageFromHTML(yearBrowserParentOuterHTML.Replace("<BODY>", "<BODY onload=\"CargarGrafico('" + valorDevengo + "', '" + valorCriterioCaja+"', '"+ devengoEstado + "', '" + criterioCajaEstado + "')\">"), 800, -1);
+                    bm = GenerateImageFromHTML(browserParentOuterHTML.Replace("<BODY>", "<BODY onload=\"CargarGrafico('" + valorDevengo + "', '" + valorCriterioCaja+"', '"+ devengoEstado + "', '" + criterioCajaEstado + "')\">"), 800, -1);
                 }
                 else
                 {
