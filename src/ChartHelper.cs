@@ -59,7 +59,7 @@ namespace DiagnosticoFramework
             // The crop area must lie inside the source image, or Clone throws.
             Bitmap bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
             bmpImage.Dispose();
-            return (Image)(bmpCrop);
+            return bmpCrop;
         }
 
         /// <summary>
