@@ -8,12 +8,12 @@ using DevExpress.XtraCharts;
 namespace DiagnosticoFramework
 {
     //Esta clase es para almacenar la información de la aplicación
+    /// <summary>
+    /// Holds one installed application's details; every field is public and mutable, so any
+    /// caller can change a record after it is built.
+    /// </summary>
     public class MyApplication
     {
-        /// <summary>
-        /// Holds one installed application's details; every field is public and mutable, so any
-        /// caller can change a record after it is built.
-        /// </summary>
         public string nombreAplicacion;
         public int anioAplicacion;
         public int releaseAplicacion;
